@@ -1,0 +1,15 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Stored position and rotation snapshot for a trail.
+/// </summary>
+public class PointInTime {
+	public Vector3 postion;
+	public Quaternion rotation;
+
+	public PointInTime(Vector3 pos, Quaternion rot){
+		postion=pos;
+		rotation=rot;
+	}
+}
