@@ -200,7 +200,9 @@ public class Main : MonoBehaviour {
 
 
 	public void SlowMotion(){
-		StartCoroutine(DoSlowMotion());
+		if(!slowmo){
+			StartCoroutine(DoSlowMotion());
+		}
 	}
 
 	IEnumerator DoSlowMotion()

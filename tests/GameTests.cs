@@ -72,6 +72,7 @@ public class GameTests {
 	[Fact]
 	public void SlowMotionEndsAfterFiveSecondsOrOnceAtDeath() {
 		main.SlowMotion();
+		main.SlowMotion();
 		Play(295);
 		Assert.Equal(0.01f, Time.fixedDeltaTime);
 		Play(10);
