@@ -24,7 +24,7 @@ public class Main : MonoBehaviour {
 	public int hscore;
 
 	public bool dead;
-	private int deadtime;
+	private int deaths;
 
 	public TextMeshProUGUI scoreText;
 
@@ -291,11 +291,11 @@ public class Main : MonoBehaviour {
 				resetSlowmotion();
 				StopAllCoroutines();
 			}
-			deadtime++;
+			deaths++;
 
 			//show ad
-			if(interstitial.IsLoaded() && deadtime>=2){
-				deadtime=0;
+			if(interstitial.IsLoaded() && deaths>=2){
+				deaths=0;
 				interstitial.Show();
 				Debug.Log("show ad");
 			}

@@ -5,11 +5,11 @@ using UnityEngine;
 /// Stored position and rotation snapshot for a trail.
 /// </summary>
 public class PointInTime {
-	public Vector3 postion;
+	public Vector3 position;
 	public Quaternion rotation;
 
 	public PointInTime(Vector3 pos, Quaternion rot){
-		postion=pos;
+		position=pos;
 		rotation=rot;
 	}
 }
