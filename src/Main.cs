@@ -303,8 +303,8 @@ public class Main : MonoBehaviour {
 
     }
 
-		public void ShakeCamera(float a,float b, float c,float d){
-			CameraShaker.Instance.ShakeOnce(a,b,c,d);
+		public void ShakeCamera(float magnitude,float roughness, float fadeInTime,float fadeOutTime){
+			CameraShaker.Instance.ShakeOnce(magnitude,roughness,fadeInTime,fadeOutTime);
 		}
 
 }

@@ -71,8 +71,8 @@ public class PlayerController : MonoBehaviour {
 	/// <summary>
 	/// Main reads _shield to skip spawning a second shield.
 	/// </summary>
-	public void Shield(bool e){
-		transform.Find("GFX").gameObject.transform.Find("body").transform.Find("glow").gameObject.SetActive(e);
-		_shield=e;
+	public void Shield(bool on){
+		transform.Find("GFX").gameObject.transform.Find("body").transform.Find("glow").gameObject.SetActive(on);
+		_shield=on;
 	}
 }
